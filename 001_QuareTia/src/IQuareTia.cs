@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Runtime.Serialization;
 using WDLocale;
 using WDLog;
-using WDBackupPlan;
 
 namespace QuareTia
 {
@@ -52,7 +51,7 @@ namespace QuareTia
     /// ProtectionLevel None means messages are neither signed nor encrypted, so bindings must not
     /// require message protection.
     /// </summary>
-    [ServiceContract(Namespace = "http://www.vendor.example/backup", SessionMode = SessionMode.Allowed, ProtectionLevel = System.Net.Security.ProtectionLevel.None)]
+    [ServiceContract(Namespace = "http://contracts.example/backup", SessionMode = SessionMode.Allowed, ProtectionLevel = System.Net.Security.ProtectionLevel.None)]
     public interface IQuareTia
     {
         #region Production Methodes

@@ -11,12 +11,14 @@ namespace QuareTia
         private ConcurrentDictionary<string, long/*jobSize*/> JobSize;
         private ConcurrentDictionary<string, long/*jobDone*/> JobDone;
         private ConcurrentDictionary<string, string/*current file txt*/> JobFile;
+        private ConcurrentDictionary<string, Tuple<uint, uint, ulong>/*skipped, backed up, space used*/> JobSummary;
 
         private JobManager()
         {
             JobSize = new ConcurrentDictionary<string, long>();
             JobDone = new ConcurrentDictionary<string, long>();
             JobFile = new ConcurrentDictionary<string, string>();
+            JobSummary = new ConcurrentDictionary<string, Tuple<uint, uint, ulong>>();
         }
 
         public static void InitJob(string planID)
@@ -67,6 +69,19 @@ namespace QuareTia
         {
             Instance.JobSize.TryGetValue(planID, out size);
             Instance.JobDone.TryGetValue(planID, out done);
+        }
+        public static void FillSummary(string planID, uint filesSkipped, uint filesBackedUp, ulong spaceUsed)
+        {
+            Instance.JobSummary[planID] = Tuple.Create(filesSkipped, filesBackedUp, spaceUsed);
+        }
+        public static void GetFillSummary(string planID, out uint filesSkipped, out uint filesBackedUp, out ulong spaceUsed)
+        {
+            Tuple<uint, uint, ulong> summary;
+            if (!Instance.JobSummary.TryGetValue(planID, out summary))
+                summary = Tuple.Create(0u, 0u, 0ul);
+            filesSkipped = summary.Item1;
+            filesBackedUp = summary.Item2;
+            spaceUsed = summary.Item3;
         }
         public static void SetLastBackup(string planID, DateTime? now = null, ulong size = 0)
         {

@@ -142,6 +142,9 @@ namespace QuareTia
         /// <param name="args"></param>
         static void Main(string[] args)
         {
+            // From here on the service's errors, written to Console.Error, go to its log.
+            Console.SetError(InitializeLogger("QuareTia"));
+
             // Locales are loaded before the single-instance check, so even an instance that exits
             // at once loads them.
             LoadLocale();

@@ -16,7 +16,6 @@ using WDLog;
 using ObsaVio.Backup;
 using ObsaVio.Backup.BackupServices;
 using ObsaVio.Backup.Events;
-using ObsaVio.Backup.Managers;
 using WDLocale;
 
 namespace QuareTia
@@ -221,12 +220,12 @@ namespace QuareTia
 
         public void FillSummary(string planID, uint filesSkipped, uint filesBackedUp, ulong spaceUsed)
         {
+            JobManager.FillSummary(planID, filesSkipped, filesBackedUp, spaceUsed);
         }
 
         public void GetFillSummary(string planID, out uint filesSkipped, out uint filesBackedUp, out ulong spaceUsed)
         {
-            filesSkipped = filesBackedUp = 0;
-            spaceUsed = 0;
+            JobManager.GetFillSummary(planID, out filesSkipped, out filesBackedUp, out spaceUsed);
         }
         #endregion
 

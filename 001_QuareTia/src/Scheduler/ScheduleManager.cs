@@ -168,7 +168,7 @@ namespace QuareTia.Scheduler
             }
             else
             {
-                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, (int)dailyTrigger.Hour, now.Minute, 0).AddHours(Math.Abs(dailyTrigger.Hour - hour)).AddMinutes(Math.Abs(dailyTrigger.Minute - minute));
+                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, (int)dailyTrigger.Hour, (int)dailyTrigger.Minute, 0);
             }
         }
 
@@ -444,8 +444,8 @@ namespace QuareTia.Scheduler
         }
 
         /// <summary>
-        /// Monthly and weekly triggers use the calendar scan. Every other trigger type, daily
-        /// included, takes the hourly path.
+        /// Monthly and weekly triggers use the calendar scan and a daily trigger its time of day.
+        /// A plan with no trigger takes the hourly path.
         /// </summary>
         public void CalculateNextRunTime(RepeatableJob job)
         {
@@ -453,6 +453,10 @@ namespace QuareTia.Scheduler
                 job.Plan.Schedule.Trigger is ObsaVio.Backup.IWeeklyTrigger)
             {
                 this.CalculateNextRT(job); return;
+            }
+            else if (job.Plan.Schedule.Trigger is ObsaVio.Backup.IDailyTrigger)
+            {
+                this.CalculateNextDaily(job);
             }
             else
             {
