@@ -59,6 +59,11 @@ namespace ObsaVio.BackupPlugin {
         /// </summary>
         [System.Runtime.Serialization.EnumMemberAttribute()]
         TargetFullPrune = 9,
+        /// <summary>
+        /// EngineInitError
+        /// </summary>
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EngineInitError = 10,
     }
 
     /// <summary>

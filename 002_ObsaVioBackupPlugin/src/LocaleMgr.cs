@@ -15,7 +15,7 @@ namespace ObsaVio.BackupPlugin
             var path = System.IO.Path.Combine("WD Backup", DllAppSettings.GetAppSetting("Locale"));
             _instance = LocaleFactory.CreateLocale(new NameValueCollection
                 {
-                    {path, "WDBackup"}
+                    {path, "ZaldeLix"}
                 });
         }
 

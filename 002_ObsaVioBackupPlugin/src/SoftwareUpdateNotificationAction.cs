@@ -18,7 +18,7 @@ namespace ObsaVio.BackupPlugin
         {
             // Identity and version come from SoftwareUpdate's statics, which keep their initial
             // values until a SoftwareUpdate has been constructed.
-            UpdateMgr.Instance.PresentUpdateDialog(LocaleMgr.Instance.LookupString("MAIN_win", "WDBackup"), SoftwareUpdate.SoftwareID, SoftwareUpdate.ProductVersion);
+            UpdateMgr.Instance.PresentUpdateDialog(LocaleMgr.Instance.LookupString("MAIN_win", "ZaldeLix"), SoftwareUpdate.SoftwareID, SoftwareUpdate.ProductVersion);
         }
 
         public void Dispose()

@@ -5,8 +5,6 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using WDAppPlugin;
 
-using ObsaVio.MVVM;
-using PridaDor.Windows;
 
 namespace ObsaVio.BackupPlugin
 {

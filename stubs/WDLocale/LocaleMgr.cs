@@ -42,6 +42,23 @@ namespace WDLocale
 
         public string CultureName { get; private set; }
 
+        /// <summary>
+        /// The folder of the running program.
+        /// </summary>
+        public static string GetExecutableDirectory()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+
+        /// <summary>
+        /// The languages the loaded strings are in.
+        /// </summary>
+        public CultureInfo[] GetCultures()
+        {
+            return this.strings.Values.SelectMany(app => app.Values).SelectMany(texts => texts.Keys).Distinct(StringComparer.OrdinalIgnoreCase)
+                .Select(CultureInfo.GetCultureInfo).ToArray();
+        }
+
         public bool IsLastKeyFound { get; private set; }
 
         public static bool AddLocaleFromXmlString(string tmxXml, string appName = null)

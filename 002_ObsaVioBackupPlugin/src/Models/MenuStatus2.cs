@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using PridaDor.Functions;
-using ObsaVio.MVVM;
+using WDMenu.Functions;
+using MVVM;
 
 namespace ObsaVio.BackupPlugin.Models
 {

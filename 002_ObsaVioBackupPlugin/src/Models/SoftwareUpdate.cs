@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading;
 using WDAppPlugin;
 using WDLog = ObsaVio.BackupPlugin.WDLog;
-using PridaDor;
 
 namespace ObsaVio.BackupPlugin.Models
 {
