@@ -209,15 +209,6 @@ namespace ObsaVio.MyPassports {
             return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_STUDIO", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
-
-    [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "07AE")]
-    public class PID_07AE : IDeviceViewModelFactory {
-        public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model) {
-            // 07AE and 074E are the only entries with the EDGE name key and the MP_Air picture.
-            // Keep the two in step when either changes.
-            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_EDGE", UriExtension.ImageResource("MP_Air_144x144.png"));
-        }
-    }
     
     [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "071A")]
     public class PID_071A : IDeviceViewModelFactory {
@@ -260,30 +251,6 @@ namespace ObsaVio.MyPassports {
     }
     [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "0742")]
     public class PID_0742 : IDeviceViewModelFactory {
-        public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model) {
-            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-        }
-    }
-
-    [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "0746")]
-    public class PID_0746 : IDeviceViewModelFactory {
-        public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model) {
-            // 0746 keeps the plain name key and no subtitle but is the only entry with the
-            // MP_MAC_30 picture. It is not interchangeable with the neighbouring My_Passport
-            // entries.
-            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-        }
-    }
-
-    [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "0748")]
-    public class PID_0748 : IDeviceViewModelFactory {
-        public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model) {
-            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-        }
-    }
-
-    [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory)), ExportMetadata("VID", "1058"), ExportMetadata("PID", "074A")]
-    public class PID_074A : IDeviceViewModelFactory {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model) {
             return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
