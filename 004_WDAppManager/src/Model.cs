@@ -11,12 +11,10 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using WDApiLibrary;
 using WDAppPlugin;
 using WDLog;
 using WDMenu.Factories;
 using WDNotify.Factories;
-using WDUpdateUI;
 
 namespace WDAppManager
 {
@@ -59,7 +57,7 @@ namespace WDAppManager
         /// zero.
         /// </summary>
         readonly ConcurrentDictionary<string, int> BusyMap = new ConcurrentDictionary<string, int>();
-        [ImportMany(typeof(IAppPlugin), AllowRecomposition = false)]
+        [ImportMany("AppPlugin", typeof(IAppPlugin), AllowRecomposition = false)]
         public IEnumerable<IAppPlugin> AppPlugins { get; private set; }
         [ImportMany(typeof(IWDMenu), AllowRecomposition = false)]
         public IEnumerable<IWDMenu> AppMenusPlugins { get; private set; }

@@ -14,7 +14,6 @@ using WDLog;
 using WDNotify.Factories;
 using WDNotify.Functions;
 using System.ComponentModel;
-using WDUpdateUI;
 using Microsoft.Win32;
 using System.IO;
 using System.Diagnostics;

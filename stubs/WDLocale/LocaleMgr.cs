@@ -40,7 +40,87 @@ namespace WDLocale
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ObsaVio", "Locale"); }
         }
 
+        /// <summary>
+        /// The folder and file of the app's own locale file.
+        /// </summary>
+        public static string LocaleFolder { get; set; }
+
+        public static string LocaleFile { get; set; }
+
+        public static string CommonLocaleAppFolder
+        {
+            get { return Path.Combine(CommonLocaleFolder, AppName ?? string.Empty); }
+        }
+
+        public static string CommonLocaleAppFilePath
+        {
+            get { return Path.Combine(CommonLocaleAppFolder, LocaleFile ?? string.Empty); }
+        }
+
         public string CultureName { get; private set; }
+
+        /// <summary>
+        /// Per-culture files sit in folders named after the culture.
+        /// </summary>
+        public string CultureFolder
+        {
+            get { return this.CultureName; }
+        }
+
+        public string CommonLocaleAppCultureFolder
+        {
+            get { return Path.Combine(CommonLocaleAppFolder, this.CultureFolder); }
+        }
+
+        /// <summary>
+        /// The folder the app's locale file came from, else "Locale" beside the program.
+        /// </summary>
+        public string LocaleDir
+        {
+            get { return LocaleFolder ?? Path.Combine(GetExecutableDirectory(), "Locale"); }
+        }
+
+        public string ThreeLetterCode
+        {
+            get { return CultureInfo.GetCultureInfo(this.CultureName).ThreeLetterWindowsLanguageName; }
+        }
+
+        /// <summary>
+        /// The system's font for messages, in which the texts are shown.
+        /// </summary>
+        public LocaleFont Font
+        {
+            get { return new LocaleFont(System.Drawing.SystemFonts.MessageBoxFont.FontFamily.Name); }
+        }
+
+        public void SetCulture(string name)
+        {
+            this.CultureName = CultureInfo.GetCultureInfo(name).Name;
+        }
+
+        public static string GetCultureName(string name)
+        {
+            return CultureInfo.GetCultureInfo(name).DisplayName;
+        }
+
+        /// <summary>
+        /// The culture name of a three-letter Windows language name, e.g. "ENU" gives "en-US".
+        /// </summary>
+        public static string ConvertThreeLetterWindowsLanguageName(string name)
+        {
+            return CultureInfo.GetCultures(CultureTypes.SpecificCultures).Where(x => string.Equals(x.ThreeLetterWindowsLanguageName, name, StringComparison.OrdinalIgnoreCase))
+                .Select(x => x.Name).FirstOrDefault();
+        }
+
+        public static int GetUserGeoID()
+        {
+            return RegionInfo.CurrentRegion.GeoId;
+        }
+
+        public static string GetFriendlyCountryName()
+        {
+            return RegionInfo.CurrentRegion.DisplayName;
+        }
 
         /// <summary>
         /// The folder of the running program.
@@ -86,6 +166,14 @@ namespace WDLocale
         /// </summary>
         public string LookupString(string tuid, string appName = null)
         {
+            return this.LookupString(tuid, this.CultureName, appName);
+        }
+
+        /// <summary>
+        /// As LookupString(tuid, appName), in the given culture.
+        /// </summary>
+        public string LookupString(string tuid, string locale, string appName)
+        {
             ConcurrentDictionary<string, Dictionary<string, string>> app;
             Dictionary<string, string> texts = null;
             bool found = tuid != null && this.strings.TryGetValue(appName ?? AppName ?? string.Empty, out app) && app.TryGetValue(tuid, out texts);
@@ -95,9 +183,9 @@ namespace WDLocale
                 return tuid;
             }
 
-            string language = CultureInfo.GetCultureInfo(this.CultureName).TwoLetterISOLanguageName;
+            string language = CultureInfo.GetCultureInfo(locale).TwoLetterISOLanguageName;
             string text;
-            return texts.TryGetValue(this.CultureName, out text) ? text
+            return texts.TryGetValue(locale, out text) ? text
                 : texts.Where(x => x.Key.StartsWith(language, StringComparison.OrdinalIgnoreCase)).Select(x => x.Value).FirstOrDefault() ?? texts.Values.First();
         }
 
@@ -117,5 +205,15 @@ namespace WDLocale
             }
             return true;
         }
+    }
+
+    public class LocaleFont
+    {
+        public LocaleFont(string source)
+        {
+            this.Source = source;
+        }
+
+        public string Source { get; private set; }
     }
 }
