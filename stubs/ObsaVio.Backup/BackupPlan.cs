@@ -123,6 +123,14 @@ namespace ObsaVio.Backup
         Every = First | Second | Third | Fourth | Last
     }
 
+    /// <summary>
+    /// A backup found on a target.
+    /// </summary>
+    public interface IBackupMetadata
+    {
+        string BackupStoreLocation { get; }
+    }
+
     public interface IBackupSettings
     {
         bool IsPaused { get; set; }

@@ -1,7 +1,5 @@
 using System.Windows.Controls;
 using ObsaVio.BackupSettings.ViewModels;
-using ObsaVio.BackupRestore.Utils;
-using ObsaVio.Utilities.Logging;
 
 namespace ObsaVio.BackupSettings.Views
 {
