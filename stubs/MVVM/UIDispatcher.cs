@@ -19,9 +19,9 @@ namespace MVVM
             return dispatcher == null ? null : new UIDispatcher(dispatcher);
         }
 
-        public DispatcherOperation BeginInvoke(Delegate method, params object[] args)
+        public void BeginInvoke(Delegate method, params object[] args)
         {
-            return this.dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => method.DynamicInvoke(args)));
+            this.dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => method.DynamicInvoke(args)));
         }
     }
 }

@@ -14,12 +14,11 @@ namespace WDNotify.Functions
         Error
     }
 
+    /// <summary>
+    /// What the user can do about a notification.
+    /// </summary>
     public interface IWDNotificationAction
     {
-        string Type { get; }
-        string ID { get; }
-        string Name { get; }
-        string Description { get; }
         void DoAction();
     }
 
