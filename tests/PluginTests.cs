@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.ServiceModel.Description;
 using System.Threading;
 using ObsaVio.Backup.BackupServices;
 using ObsaVio.BackupPlugin;
@@ -76,6 +78,30 @@ namespace Backup.Tests
             {
                 Assert.True(client.IsInProgress("clientplan"));
             }
+        }
+
+        [Fact]
+        public void ClientContractMeetsTheServiceContractOnEveryCall()
+        {
+            ContractDescription service = ContractDescription.GetContract(typeof(QuareTia.IQuareTia));
+            ContractDescription client = ContractDescription.GetContract(typeof(ObsaVio.BackupPlugin.IQuareTia));
+            foreach (OperationDescription call in client.Operations)
+            {
+                OperationDescription answer = service.Operations.SingleOrDefault(x => x.Messages[0].Action == call.Messages[0].Action);
+                Assert.True(answer != null, call.Messages[0].Action);
+                Assert.Equal(call.IsOneWay, answer.IsOneWay);
+                Assert.Subset(Elements(answer.Messages[0]), Elements(call.Messages[0]));
+                if (!call.IsOneWay)
+                    Assert.Equal(Elements(answer.Messages[1]), Elements(call.Messages[1]));
+            }
+        }
+
+        private static HashSet<string> Elements(MessageDescription message)
+        {
+            var names = new HashSet<string>(message.Body.Parts.Select(x => x.Name));
+            if (message.Body.ReturnValue != null && message.Body.ReturnValue.Type != typeof(void))
+                names.Add(message.Body.ReturnValue.Name);
+            return names;
         }
     }
 }

@@ -182,7 +182,7 @@ namespace QuareTia
 
         [OperationContract]
         void GetBackupInfoByPlanID(string planID, out string deviceName, out string deviceName2,
-            out DateTime? lastbackup, out bool isInProgess);
+            out DateTime? lastbackup, out bool isInProgress);
 
         #endregion
 

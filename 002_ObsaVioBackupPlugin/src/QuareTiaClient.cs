@@ -85,7 +85,7 @@ namespace ObsaVio.BackupPlugin
 
 		public void TargetIsFullPrune(string device)
 		{
-			base.Channel.TargetIsFull(device);
+			base.Channel.TargetIsFullPrune(device);
 		}
 
 		public void EngineInitError(string device)

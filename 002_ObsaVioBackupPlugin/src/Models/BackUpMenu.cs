@@ -189,7 +189,7 @@ namespace ObsaVio.BackupPlugin.Models
                         }
                         long progress_completed;
                         long progress_total;
-                        BackupServerService.GetDetailedProgress(planID, out progress_completed, out progress_total);
+                        BackupServerService.GetDetailedProgress(planID, out progress_total, out progress_completed);
                         submenu = menu.Children.OfType<IMenuOption>().FirstOrDefault(x => Equals("BACKUP_IN_PROGRESS_txt", x.Tag));
                         if (null != submenu)
                         {
