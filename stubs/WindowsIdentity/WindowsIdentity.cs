@@ -1,6 +1,6 @@
 // Stand-in for System.Security.Principal.WindowsIdentity, which Mono on Linux does not implement.
-// Compiled into each part that asks for the current user's SID; the SID is the Unix user's
-// ("S-1-22-1-<uid>"), so names built from it stay per user.
+// Compiled into each part that asks for the current user's SID, only where the build's OS is not
+// Windows; the SID is the Unix user's ("S-1-22-1-<uid>"), so names built from it stay per user.
 using System.Runtime.InteropServices;
 
 namespace System.Security.Principal
