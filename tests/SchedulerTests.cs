@@ -72,6 +72,11 @@ namespace Backup.Tests
             var job = this.NextRun(null, lastBackup);
             DateTime? missed = BackupPlanService.LoadSchedule(job.Plan.ID).MissedBackup;
             Assert.True(missed > lastBackup && missed <= DateTime.Now, "missed: " + missed);
+
+            // Last backed up yesterday at 22:30: the missed hour is the one before this hour.
+            var thisHour = DateTime.Today.AddHours(DateTime.Now.Hour);
+            job = this.NextRun(null, DateTime.Today.AddMinutes(-90));
+            Assert.Equal(thisHour.AddHours(-1), BackupPlanService.LoadSchedule(job.Plan.ID).MissedBackup);
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace QuareTia
             long size = 0, done = 0;
             var removed = false;
             removed = Instance.JobSize.TryRemove(planID, out size);
-            removed = Instance.JobDone.TryRemove(planID, out done);
+            removed |= Instance.JobDone.TryRemove(planID, out done);
             if (removed)
             {
                 SetLastBackup(planID, null, (ulong)size);

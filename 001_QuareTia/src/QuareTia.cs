@@ -28,7 +28,7 @@ namespace QuareTia
         private static readonly EventWaitHandle NotificationEvent;
         private static readonly StopAllBackups StopAllBackupsEvent;
         private readonly ConcurrentQueue<INotification> Notifications = new ConcurrentQueue<INotification>();
-        private Dictionary<int, string> _backupProcesses = new Dictionary<int, string>();
+        private ConcurrentDictionary<int, string> _backupProcesses = new ConcurrentDictionary<int, string>();
 
         static QuareTia()
         {
@@ -167,8 +167,8 @@ namespace QuareTia
             {
                 JobManager.Status(planID, jobAmountDone, fileAmountDone);
                 string name = Regex.Replace(string.Format(@"WDBackup-plan-progress{0}", planID), @"\W|_", "");
-                EventWaitHandle jobProgress = new EventWaitHandle(false, EventResetMode.AutoReset, name);
-                jobProgress.Set();
+                using (EventWaitHandle jobProgress = new EventWaitHandle(false, EventResetMode.AutoReset, name))
+                    jobProgress.Set();
             }
             catch (Exception e)
             {
@@ -617,11 +617,12 @@ namespace QuareTia
                     BackupPlanService.SaveSchedule(schedule);
 
                     Process wdBackup = Process.Start(p);
-                    wdBackup.EnableRaisingEvents = true;
-                    wdBackup.Exited += OnBackupProcessExited;
 
                     string name = Regex.Replace(string.Format(@"WDBackups-{0}-Stop-backup", planID), @"\W|_", "");
-                    this._backupProcesses.Add(wdBackup.Id, name); // assumes that a backup will only be done once for each plan id and that the backup process will always finish
+                    this._backupProcesses.TryAdd(wdBackup.Id, name); // assumes that a backup will only be done once for each plan id and that the backup process will always finish
+                    // Watched only once its entry is in, so an early exit finds it.
+                    wdBackup.Exited += OnBackupProcessExited;
+                    wdBackup.EnableRaisingEvents = true;
                 }
                 else
                 {
@@ -674,7 +675,7 @@ namespace QuareTia
                     Match planIDString = r.Match(PIDAndEventNameString);
                     string theRestOfMutexName = planIDString.Groups[1].Value;
 
-                    this._backupProcesses.Remove(p.Id);
+                    this._backupProcesses.TryRemove(p.Id, out PIDAndEventNameString);
 
                     // force event query to wake up so that every few seconds is not required.
                     string nameE = Regex.Replace(string.Format(@"WDBackup-plan-ended{0}", theRestOfMutexName), @"\W|_", "");

@@ -54,6 +54,9 @@ namespace QuareTia.Scheduler
         {
             try
             {
+                // Each tick is set again for the next whole minute, so the delays of many ticks do
+                // not add up and skip minute 0 or 30.
+                period.Change(new TimeSpan(0, 0, 0, 60 - DateTime.Now.Second % 60, 0), new TimeSpan(0, 0, 1, 0, 0));
                 var timerNow = DateTime.Now;
                 // Milliseconds are dropped but seconds remain, so a tick at 12:30:00 is compared
                 // at or after whole-minute run times.
@@ -257,11 +260,11 @@ namespace QuareTia.Scheduler
                 // and the present at 13:05, it becomes 12:00.
                 aMissedDateTime = job.Plan.LastBackup.Value.AddHours(1).AddMinutes(-job.Plan.LastBackup.Value.Minute).AddSeconds(-job.Plan.LastBackup.Value.Second);
 
-                if (presentDT.Hour > aMissedDateTime.Value.Hour)
+                if (presentDT.Date.AddHours(presentDT.Hour) > aMissedDateTime.Value.Date.AddHours(aMissedDateTime.Value.Hour))
                 {
                     aMissedDateTime = presentDT.AddHours(-1).AddMinutes(-presentDT.Minute).AddSeconds(-presentDT.Second);
                 }
-                else if (presentDT.Hour == aMissedDateTime.Value.Hour)
+                else if (presentDT.Date.AddHours(presentDT.Hour) == aMissedDateTime.Value.Date.AddHours(aMissedDateTime.Value.Hour))
                 {
                     if (presentDT.Minute > aMissedDateTime.Value.Minute)
                     {
