@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.ComponentModel.Composition.Hosting;
 using System.Globalization;
 using System.IO;
@@ -58,6 +59,19 @@ namespace Backup.Tests
                     items.OfType<IMenuOption>().Where(x => !x.IsVisible && !(x is MenuStatus2)).Select(x => x.Text));
                 Assert.Equal("-launchbackupdefault", menu.LaunchCommandArgument);
             }
+        }
+
+        [Fact]
+        public void StartWhileTheHostRelaunchesTheServiceStartsNoSecondHost()
+        {
+            // No service beside the test: the host's every launch fails and it launches again.
+            var plugin = new BackUpPlugin();
+            plugin.Start();
+            Thread.Sleep(1000);
+            var second = Stopwatch.StartNew();
+            plugin.Start();
+            Assert.True(second.ElapsedMilliseconds < 1000, "a second host waited for the service");
+            plugin.Stop();
         }
 
         [Fact]

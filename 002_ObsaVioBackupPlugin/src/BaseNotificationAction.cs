@@ -41,6 +41,7 @@ namespace ObsaVio.BackupPlugin
 				Process process = new Process();
 				process.StartInfo = startInfo;
 				process.Start();
+				process.Dispose();
 			}
 			catch (Exception ex)
 			{

@@ -19,5 +19,9 @@ namespace System.Security.Principal
         {
             get { return new SecurityIdentifier("S-1-22-1-" + getuid()); }
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -26,6 +26,8 @@ namespace ObsaVio.BackupPlugin.Models
         private readonly EventWaitHandle RefreshSettingsUI;
         private readonly EventWaitHandle BackupServiceReady;
         private Timer UpdateTimer;
+        private readonly RegisteredWaitHandle ServiceReadyWait;
+        private readonly RegisteredWaitHandle UpdateMenuWait;
 
         protected ICommand settingsCommand;
 
@@ -252,6 +254,7 @@ namespace ObsaVio.BackupPlugin.Models
                 // characters and underscores keeps only letters and digits, so one tray process
                 // per user owns the refresh at a time.
                 string appUserGUID = Regex.Replace(String.Format(@"ZaldeLixMenuUpdate-{0}", id.User),                               @"\W|_", @"");
+                id.Dispose();
             
                 bool create_new_mutex = false;
                 // Requesting initial ownership means create_new_mutex is true only when this call
@@ -293,6 +296,7 @@ namespace ObsaVio.BackupPlugin.Models
                         {
                             Logger.Log("Updating tray menu", "BackUpMenu", e);
                         }
+                        eventMutex.ReleaseMutex();
                     }
                 }
             }
@@ -484,6 +488,7 @@ namespace ObsaVio.BackupPlugin.Models
                 
                 var proc = new Process() { StartInfo = procStart };
                 proc.Start();
+                proc.Dispose();
             }
             catch (Exception ex)
             {
@@ -583,11 +588,11 @@ namespace ObsaVio.BackupPlugin.Models
             // The ready event is manual-reset and registered with executeOnlyOnce true, so
             // OnServiceReady runs a single time once the service signals, and that first signal
             // starts the first menu refresh.
-            ThreadPool.RegisterWaitForSingleObject(BackupServiceReady, OnServiceReady, null, -1, true);
+            ServiceReadyWait = ThreadPool.RegisterWaitForSingleObject(BackupServiceReady, OnServiceReady, null, -1, true);
             // The refresh event is auto-reset and registered to repeat, so each Set from the
             // timer, the ready callback or another process runs OnUpdateMenu once on a pool
             // thread.
-            ThreadPool.RegisterWaitForSingleObject(UpdateMenu, OnUpdateMenu, null, -1, false);
+            UpdateMenuWait = ThreadPool.RegisterWaitForSingleObject(UpdateMenu, OnUpdateMenu, null, -1, false);
             this.PlanMenus = new List<IMenuItem>();
             // Ten plan slots are created up front, each followed by a hidden separator whose Tag
             // points to its plan menu; plans beyond ten get no slot, because UpdatePlanMenus only
@@ -649,12 +654,17 @@ namespace ObsaVio.BackupPlugin.Models
         {
             if(null != UpdateTimer)
             {
-                // Disposing the timer stops the periodic refresh signals; the named events and
-                // wait registrations are left as they are here.
+                // Disposing the timer stops the periodic refresh signals; the wait registrations
+                // end and the named events are closed after it.
                 using (UpdateTimer)
                 {
                 }
                 UpdateTimer = null;
+                ServiceReadyWait.Unregister(null);
+                UpdateMenuWait.Unregister(null);
+                UpdateMenu.Close();
+                RefreshSettingsUI.Close();
+                BackupServiceReady.Close();
             }
         }
 

@@ -92,6 +92,7 @@ namespace ObsaVio.BackupPlugin.Models
                     // Blocks this thread for the life of the service process. Any exit, normal or
                     // crash, leads to a relaunch unless Stop is set.
                     process.WaitForExit();
+                    process.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -99,11 +100,9 @@ namespace ObsaVio.BackupPlugin.Models
                 }
                 finally
                 {
-                    // This runs even when the launch throws. Clearing Starting lets a later Start
-                    // create a new host. Setting Stopped releases anyone waiting in StopAsync or
-                    // at startup.
+                    // This runs even when the launch throws. Setting Stopped releases anyone
+                    // waiting in StopAsync or at startup.
                     this.ServicesStarted.Reset();
-                    this.ServicesStarting.Reset();
                     this.ServicesStopped.Set();
                 }
 
@@ -111,6 +110,9 @@ namespace ObsaVio.BackupPlugin.Models
                 Thread.Sleep(200);
             }
             while (this.ServicesStop.WaitOne(0) == false);
+
+            // Clearing Starting only once the loop ends lets a later Start create a new host.
+            this.ServicesStarting.Reset();
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace ObsaVio.BackupPlugin.Models
 
         public void Dispose()
         {
+            this.updateCheckTimer.Dispose();
         }
 
         /// <summary>
