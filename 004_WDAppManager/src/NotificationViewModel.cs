@@ -33,29 +33,29 @@ namespace WDAppManager
             // notify at once.
             TooltipBalloonDispatcher = StartDispatchingTooltipBalloons();
 
-            try
+            foreach (IWDNotify plugin in Model.Instance.AppNotifyPlugins)
             {
-                foreach (IWDNotify plugin in Model.Instance.AppNotifyPlugins)
+                try
                 {
                     plugin.Notify(OnNotify, System.Threading.CancellationToken.None);
                 }
-            }
-            catch (Exception ex)
-            {
-                var MethodName = GetType().Name + ": " + MethodBase.GetCurrentMethod();
-                Log.Logger.LogError(ex.Message, MethodName, ex);
+                catch (Exception ex)
+                {
+                    var MethodName = GetType().Name + ": " + MethodBase.GetCurrentMethod();
+                    Log.Logger.LogError(ex.Message, MethodName, ex);
+                }
             }
 
         }
         /// <summary>
-        /// Take blocks if the queue empties between Count and Take, as the consumer task can drain
-        /// it in between.
+        /// TryTake returns at once if the consumer task empties the queue between Count and it.
         /// </summary>
         public void ClearNotificationBalloonTipEvents()
         {
+            NotificationBalloonTipEventViewModelArgs tip;
             while (BalloonTipQueue.Count > 0)
             {
-                BalloonTipQueue.Take();
+                BalloonTipQueue.TryTake(out tip);
             }
         }
 
@@ -227,7 +227,8 @@ namespace WDAppManager
             }
             catch (Exception ex)
             {
-                Console.Error.WriteLine(ex.Message);
+                var MethodName = GetType().Name + ": " + MethodBase.GetCurrentMethod();
+                Log.Logger.LogError(ex.Message, MethodName, ex);
             }
         }
         private void QueueNotificationBalloonTipEvent(string name, string description)
@@ -310,8 +311,11 @@ namespace WDAppManager
             using (RegistryKey registryKey = Registry.ClassesRoot.OpenSubKey(key, false))
             {
                 // The registry command value is split on quotes, and the text between the first
-                // pair is taken as the browser executable.
-                result = registryKey.GetValue(null, null).ToString().Split('"')[1];
+                // pair is taken as the browser executable; a missing key or an unquoted value
+                // gives none.
+                string[] command = (registryKey?.GetValue(null, null) ?? string.Empty).ToString().Split('"');
+                if (command.Length > 1)
+                    result = command[1];
             }
             return result;
         }
@@ -337,6 +341,7 @@ namespace WDAppManager
                     p.StartInfo.FileName = browser;
                     p.StartInfo.Arguments = url;
                     p.Start();
+                    p.Dispose();
                 }
                 catch { }
 
