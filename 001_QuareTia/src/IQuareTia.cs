@@ -54,7 +54,7 @@ namespace QuareTia
     [ServiceContract(Namespace = "http://contracts.example/backup", SessionMode = SessionMode.Allowed, ProtectionLevel = System.Net.Security.ProtectionLevel.None)]
     public interface IQuareTia
     {
-        #region Production Methodes
+        #region Production Methods
 
         /// <summary>
         /// One-way calls return before the service acts, so a caller cannot see failures or know

@@ -33,8 +33,7 @@ namespace QuareTia
         public static void EndJob(string planID)
         {
             long size = 0, done = 0;
-            var removed = false;
-            removed = Instance.JobSize.TryRemove(planID, out size);
+            var removed = Instance.JobSize.TryRemove(planID, out size);
             removed |= Instance.JobDone.TryRemove(planID, out done);
             if (removed)
             {
@@ -61,7 +60,7 @@ namespace QuareTia
             Instance.JobDone.TryGetValue(planID, out done);
 
             if (size != 0)
-                return (short)(((double)100 * done) / size);
+                return (short)((100.0 * done) / size);
 
             return 0;
         }

@@ -89,9 +89,7 @@ namespace QuareTia
             FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(execAssembly.Location);
             Program.Logger.Log(String.Format("Backup version: {0}", fvi.FileVersion.ToString()), "");
 
-            // This is the nested Program.ConsoleStreamWriter, not the namespace-level class of the
-            // same name.
-            return new Program.ConsoleStreamWriter(Program.Logger.LogError);
+            return new ConsoleStreamWriter(Program.Logger.LogError);
         }
 
         public static Logger Logger { get; set; }
@@ -173,13 +171,13 @@ namespace QuareTia
                     var startedWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, String.Format("BackupPlugin-{0}-Started", windowsIdentity.User.ToString()));
                     var suspendWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, String.Format("Backups-{0}-Stop", windowsIdentity.User.ToString()));
 
-                    ScheduleManager sm = null;
+                    ScheduleManager scheduleManager = null;
 
                     try
                     {
                         using (new QuareTias())
                         {
-                            if (!ObsaVio.Backup.BackupServices.BackupPlanService.IsJobSchedulePaused())
+                            if (!BackupPlanService.IsJobSchedulePaused())
                             {
                                 // Opening an event that already exists ignores initialState, so
                                 // the suspend event is reset explicitly when the schedule is not
@@ -194,14 +192,14 @@ namespace QuareTia
                             // UnobservedTaskException.
                             Task.Factory.StartNew(CheckForInterruptedBackups);
 
-                            sm = new ScheduleManager();
-                            sm.Start();
+                            scheduleManager = new ScheduleManager();
+                            scheduleManager.Start();
 
                             // Blocks the main thread until another process signals the stop event.
                             stopWaitHandle.WaitOne();
 
-                            String wdSD = Regex.Replace(String.Format("wdbackup-shutdown-{0}", windowsIdentity.User.ToString()), @"\W|_", "");
-                            var wdShutdownWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset, wdSD);
+                            String shutdownEventName = Regex.Replace(String.Format("wdbackup-shutdown-{0}", windowsIdentity.User.ToString()), @"\W|_", "");
+                            var wdShutdownWaitHandle = new EventWaitHandle(false, EventResetMode.AutoReset, shutdownEventName);
                             // An auto-reset event releases a single waiter.
                             wdShutdownWaitHandle.Set();
                         }
@@ -219,11 +217,11 @@ namespace QuareTia
                         startedWaitHandle.Reset();
                         stoppedWaitHandle.Set();
 
-                        if (sm != null)
+                        if (scheduleManager != null)
                         {
                             try
                             {
-                                sm.Stop();
+                                scheduleManager.Stop();
                             }
                             catch
                             {
@@ -245,43 +243,6 @@ namespace QuareTia
             // Waits 15 s after startup before checking for interrupted backups.
             Thread.Sleep(15000);
             BackupPlanService.CheckForInterruptedBackups();
-        }
-
-        /// <summary>
-        /// Represents a writer that can only write a sequential series of characters.
-        /// </summary>
-        public class ConsoleStreamWriter : TextWriter
-        {
-            /// <summary>Initializes a new instance of the <see cref="ConsoleStreamWriter" /> class.</summary>
-            /// <param name="logError">The log error.</param>
-            public ConsoleStreamWriter(Action<string, string> logError)
-            {
-                this.LogError = logError;
-            }
-
-            private Action<string, string> LogError { get; set; }
-            
-            /// <summary>
-            /// Writes a character string to the text stream.
-            /// </summary>
-            /// <param name="value">The string to write.</param>
-            public override void WriteLine(string value)
-            {
-                // Same behavior as the namespace-level ConsoleStreamWriter: only WriteLine(string)
-                // reaches the callback.
-                this.LogError(value, null);
-            }
-            
-            /// <summary>
-            /// When overridden in a derived class, returns the character encoding in which the output is written.
-            /// </summary>
-            public override Encoding Encoding
-            {
-                get
-                {
-                    return Encoding.UTF8;
-                }
-            }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace QuareTia
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class QuareTia : IQuareTia
     {
-        #region Private and public medembers, Constructors, etc.
+        #region Private and public members, Constructors, etc.
         private static readonly EventWaitHandle StopBackupsEvent;
         private static readonly EventWaitHandle NotificationEvent;
         private static readonly StopAllBackups StopAllBackupsEvent;
@@ -110,8 +110,8 @@ namespace QuareTia
             {
                 JobManager.InitJob(planID);
                 string name = Regex.Replace(string.Format(@"WDBackup-plan-init{0}", planID), @"\W|_", "");
-                EventWaitHandle jobStartA = new EventWaitHandle(false, EventResetMode.AutoReset, name);
-                jobStartA.Set();
+                EventWaitHandle jobInit = new EventWaitHandle(false, EventResetMode.AutoReset, name);
+                jobInit.Set();
             }
             catch (Exception e)
             {
@@ -353,17 +353,17 @@ namespace QuareTia
             }
         }        
 
-        public void GetBackupInfoByPlanID(string planID, out string deviceName, out string deviceName2, out DateTime? lastbackup, out bool isInProgess)
+        public void GetBackupInfoByPlanID(string planID, out string deviceName, out string deviceName2, out DateTime? lastbackup, out bool isInProgress)
         {
             deviceName = string.Empty;
             deviceName2 = string.Empty;
             lastbackup = null;
-            isInProgess = false;
+            isInProgress = false;
             try
             {
                 GetDeviceFriendlyNameByPlanID(planID, out deviceName, out deviceName2);
                 lastbackup = LastBackup(planID);
-                isInProgess = IsInProgress(planID);
+                isInProgress = IsInProgress(planID);
             }
             catch (Exception e)
             {
@@ -537,13 +537,13 @@ namespace QuareTia
                 message = null;
                 deviceName = null;
 
-                INotification not = null;
-                if (Notifications.TryDequeue(out not))
+                INotification notification = null;
+                if (Notifications.TryDequeue(out notification))
                 {
-                    ntype = not.NotifyType;
-                    title = LookupString(not.Title);
-                    message = string.Format(LookupString(not.Message), LookupString(not.DeviceName));
-                    deviceName = not.DeviceName;
+                    ntype = notification.NotifyType;
+                    title = LookupString(notification.Title);
+                    message = string.Format(LookupString(notification.Message), LookupString(notification.DeviceName));
+                    deviceName = notification.DeviceName;
                     return true;
                 }
                 return false;
@@ -668,18 +668,18 @@ namespace QuareTia
                 if (sender is Process)
                 {
                     Process p = sender as Process;
-                    string PIDAndEventNameString = null;
-                    this._backupProcesses.TryGetValue(p.Id, out PIDAndEventNameString);
+                    string stopEventName = null;
+                    this._backupProcesses.TryGetValue(p.Id, out stopEventName);
 
                     Regex r = new Regex(@"^WDBackups(.*?)Stopbackup");
-                    Match planIDString = r.Match(PIDAndEventNameString);
-                    string theRestOfMutexName = planIDString.Groups[1].Value;
+                    Match match = r.Match(stopEventName);
+                    string planID = match.Groups[1].Value;
 
-                    this._backupProcesses.TryRemove(p.Id, out PIDAndEventNameString);
+                    this._backupProcesses.TryRemove(p.Id, out stopEventName);
 
                     // force event query to wake up so that every few seconds is not required.
-                    string nameE = Regex.Replace(string.Format(@"WDBackup-plan-ended{0}", theRestOfMutexName), @"\W|_", "");
-                    EventWaitHandle jobEnd = new EventWaitHandle(false, EventResetMode.AutoReset, nameE);
+                    string name = Regex.Replace(string.Format(@"WDBackup-plan-ended{0}", planID), @"\W|_", "");
+                    EventWaitHandle jobEnd = new EventWaitHandle(false, EventResetMode.AutoReset, name);
                     jobEnd.Set();
                 }
             }

@@ -16,7 +16,7 @@ namespace QuareTia.Scheduler
                 diff += 7;
             }
 
-            return dt.AddDays(-1 * diff).Date;
+            return dt.AddDays(-diff).Date;
         }
 
         /// <summary>
@@ -26,19 +26,15 @@ namespace QuareTia.Scheduler
         /// </summary>
         public static DateTime DayOfMonth(this DateTime dt, WeekOfMonth weekOfMonth, DayOfWeek dayOfWeek)
         {
-            DateTime firstOfMonth = dt.AddDays(1 + (-1) * dt.Day);
+            DateTime firstOfMonth = dt.AddDays(1 - dt.Day);
 
-            int ix1;
-            int ix2;
             if (dayOfWeek - firstOfMonth.DayOfWeek < 0)
             {
-                ix1 = Math.Abs(dayOfWeek - firstOfMonth.DayOfWeek + 7);
-                firstOfMonth = firstOfMonth.AddDays(ix1);
+                firstOfMonth = firstOfMonth.AddDays(Math.Abs(dayOfWeek - firstOfMonth.DayOfWeek + 7));
             }
             else
             {
-                ix2 = Math.Abs(dayOfWeek - firstOfMonth.DayOfWeek);
-                firstOfMonth = firstOfMonth.AddDays(ix2);
+                firstOfMonth = firstOfMonth.AddDays(Math.Abs(dayOfWeek - firstOfMonth.DayOfWeek));
             }
 
             int dayToAdd = 0;
@@ -64,13 +60,12 @@ namespace QuareTia.Scheduler
                     break;
             }
 
-            int month = DateTime.DaysInMonth(firstOfMonth.Year, firstOfMonth.Month);
-            int i;
+            int daysInMonth = DateTime.DaysInMonth(firstOfMonth.Year, firstOfMonth.Month);
 
-            for (i = 0; i < dayToAdd; i++)
+            for (int i = 0; i < dayToAdd; i++)
             {
                 // Never moves past the last day of the month, so Last gives the final occurrence.
-                if ((firstOfMonth.Day + 7) > month)
+                if ((firstOfMonth.Day + 7) > daysInMonth)
                     break;
 
                 firstOfMonth = firstOfMonth.AddDays(7);

@@ -20,7 +20,7 @@ namespace QuareTia.Scheduler
 
 
 
-        private Timer period;
+        private Timer timer;
 
         
         private int intervalInSeconds;
@@ -33,8 +33,8 @@ namespace QuareTia.Scheduler
             this.intervalInSeconds = periodMilliSeconds / ONE_SECOND;
             // This is the number of seconds until the next whole minute. At 12:00:45 it is 15, and
             // at 12:00:00 it is 60.
-            var msUntilFiveMinutes = 60 - ((int)DateTime.Now.Second) % 60;
-            period = new Timer(this.OnTimedEvent, null, new TimeSpan(0, 0, 0, msUntilFiveMinutes, 0), new TimeSpan(0, 0, 1, 0, 0));
+            var secondsUntilNextMinute = 60 - DateTime.Now.Second % 60;
+            timer = new Timer(this.OnTimedEvent, null, new TimeSpan(0, 0, 0, secondsUntilNextMinute, 0), new TimeSpan(0, 0, 1, 0, 0));
         }
 
         public void Start()
@@ -47,7 +47,7 @@ namespace QuareTia.Scheduler
         /// </summary>
         public void Stop()
         {
-            period.Dispose();
+            timer.Dispose();
         }
 
         private void OnTimedEvent(object stateInfo)
@@ -56,7 +56,7 @@ namespace QuareTia.Scheduler
             {
                 // Each tick is set again for the next whole minute, so the delays of many ticks do
                 // not add up and skip minute 0 or 30.
-                period.Change(new TimeSpan(0, 0, 0, 60 - DateTime.Now.Second % 60, 0), new TimeSpan(0, 0, 1, 0, 0));
+                timer.Change(new TimeSpan(0, 0, 0, 60 - DateTime.Now.Second % 60, 0), new TimeSpan(0, 0, 1, 0, 0));
                 var timerNow = DateTime.Now;
                 // Milliseconds are dropped but seconds remain, so a tick at 12:30:00 is compared
                 // at or after whole-minute run times.
@@ -67,12 +67,12 @@ namespace QuareTia.Scheduler
                 {
                     // A paused schedule skips the whole tick, including the missed-run
                     // bookkeeping.
-                    if (ObsaVio.Backup.BackupServices.BackupPlanService.IsJobSchedulePaused())
+                    if (BackupPlanService.IsJobSchedulePaused())
                     {
                         return;
                     }
 
-                    var plans = ObsaVio.Backup.BackupServices.BackupPlanService.GetBackupPlans();
+                    var plans = BackupPlanService.GetBackupPlans();
                     foreach (var p in plans)
                     {
                         RepeatableJob job = new RepeatableJob(p);
@@ -135,14 +135,14 @@ namespace QuareTia.Scheduler
         private void CalculateNextHourly(RepeatableJob job)
         {
             var now = DateTime.Now;
-            int msUntilFiveMinutes = 60 - ((int)now.Minute % 60);
-            if (msUntilFiveMinutes == 60)
+            int minutesUntilNextHour = 60 - now.Minute % 60;
+            if (minutesUntilNextHour == 60)
             {
                 job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0);
             }
             else
             {
-                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0).AddMinutes(msUntilFiveMinutes);
+                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0).AddMinutes(minutesUntilNextHour);
             }
 
             // LastBackup is nullable, so this is a HasValue check.
@@ -156,7 +156,6 @@ namespace QuareTia.Scheduler
         private void CalculateNextDaily(RepeatableJob job)
         {
             var now = DateTime.Now;
-            int day = now.Day;
             int hour = now.Hour;
             int minute = now.Minute;
 
@@ -183,9 +182,6 @@ namespace QuareTia.Scheduler
         {
             var now = DateTime.Now;
             var presentDT = new DateTime(now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
-            int presentHour = presentDT.Hour;
-            int presentMin = presentDT.Minute;
-            DayOfWeek presentDOW = presentDT.DayOfWeek;
 
             int hour = -1;
             int min = -1;
@@ -295,15 +291,15 @@ namespace QuareTia.Scheduler
         /// </summary>
         private void SetMissedBackup(string planID, DateTime? potentialMissedRunTime)
         {
-            var mtb = ObsaVio.Backup.BackupServices.BackupPlanService.LoadSchedule(planID);
-            if (String.IsNullOrEmpty(mtb.ID))
+            var schedule = BackupPlanService.LoadSchedule(planID);
+            if (String.IsNullOrEmpty(schedule.ID))
             {
-                mtb.ID = planID;
+                schedule.ID = planID;
             }
 
-            mtb.MissedBackup = potentialMissedRunTime;
+            schedule.MissedBackup = potentialMissedRunTime;
 
-            ObsaVio.Backup.BackupServices.BackupPlanService.SaveSchedule(mtb);
+            BackupPlanService.SaveSchedule(schedule);
         }
 
         /// <summary>
@@ -314,9 +310,6 @@ namespace QuareTia.Scheduler
         {
             var now = DateTime.Now;
             var presentDT = new DateTime(now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
-            int presentHour = presentDT.Hour;
-            int presentMin = presentDT.Minute;
-            DayOfWeek presentDOW = presentDT.DayOfWeek;
 
             int hour = -1;
             int min = -1;
