@@ -284,12 +284,12 @@ namespace ObsaVio.BackupPlugin
 		{
 			// Non-word characters and underscores are removed, so plan IDs that differ only in
 			// such characters share one event name.
-			string GUID = Regex.Replace(string.Format("WDBackup-plan-{0}", planID), @"\W|_", "");
+			string name = Regex.Replace(string.Format("WDBackup-plan-{0}", planID), @"\W|_", "");
 			// Opens the named event, or creates it unsignalled if absent; WaitOne(0) only tests
 			// the signal without waiting.
-			using (EventWaitHandle current = new EventWaitHandle(false, EventResetMode.ManualReset, GUID))
+			using (EventWaitHandle handle = new EventWaitHandle(false, EventResetMode.ManualReset, name))
 			{
-				return current.WaitOne(0);
+				return handle.WaitOne(0);
 			}
 
 		}

@@ -47,22 +47,22 @@ namespace ObsaVio.BackupPlugin
 		/// </summary>
 		public static long CompareKB(ulong size, ushort units = 1)
 		{
-			return Convert.ToInt64(Convert.ToDouble(size) - ((double)KibiBytes * units));
+			return Convert.ToInt64(Convert.ToDouble(size) - (KibiBytes * units));
 		}
 
 		public static long CompareMB(ulong size, ushort units = 1)
 		{
-			return Convert.ToInt64(Convert.ToDouble(size) - ((double)MebiBytes * units));
+			return Convert.ToInt64(Convert.ToDouble(size) - (MebiBytes * units));
 		}
 
 		public static long CompareGB(ulong size, ushort units = 1)
 		{
-			return Convert.ToInt64(Convert.ToDouble(size) - ((double)GibiBytes * units));
+			return Convert.ToInt64(Convert.ToDouble(size) - (GibiBytes * units));
 		}
 
 		public static long CompareTB(ulong size, ushort units = 1)
 		{
-			return Convert.ToInt64(Convert.ToDouble(size) - ((double)TebiBytes * units));
+			return Convert.ToInt64(Convert.ToDouble(size) - (TebiBytes * units));
 		}
 
 
@@ -73,17 +73,17 @@ namespace ObsaVio.BackupPlugin
 			// "0.0".
 			if (size >= TebiBytes)
 			{
-				double a = (double)(size / TebiBytes);
+				double a = size / TebiBytes;
 				s = string.Format(Format, a.ToString(format), TB);
 			}
 			else if (size >= GibiBytes)
 			{
-				double a = (double)(size / GibiBytes);
+				double a = size / GibiBytes;
 				s = string.Format(Format, a.ToString(format), GB);
 			}
 			else if (size >= MebiBytes)
 			{
-				double a = (double)(size / MebiBytes);
+				double a = size / MebiBytes;
 				s = string.Format(Format, a.ToString(format), MB);
 			}
 			else if (size < KibiBytes)
@@ -92,7 +92,7 @@ namespace ObsaVio.BackupPlugin
 			}
 			else
 			{
-				double a = (double)(size / KibiBytes);
+				double a = size / KibiBytes;
 				s = string.Format(Format, a.ToString(format), KB);
 			}
 
@@ -106,15 +106,15 @@ namespace ObsaVio.BackupPlugin
 			switch (type)
 			{
 				case SizeType.TB:
-					a = (double)(size / TebiBytes);
+					a = size / TebiBytes;
 					s = string.Format(Format, a.ToString(format), TB);
 					break;
 				case SizeType.GB:
-					a = (double)(size / GibiBytes);
+					a = size / GibiBytes;
 					s = string.Format(Format, a.ToString(format), GB);
 					break;
 				case SizeType.MB:
-					a = (double)(size / MebiBytes);
+					a = size / MebiBytes;
 					s = string.Format(Format, a.ToString(format), MB);
 					break;
 				case SizeType.Bytes:
@@ -123,7 +123,7 @@ namespace ObsaVio.BackupPlugin
 				case SizeType.KB:
 				// Unknown SizeType values fall back to KB.
 				default:
-					a = (double)(size / KibiBytes);
+					a = size / KibiBytes;
 					s = string.Format(Format, a.ToString(format), KB);
 					break;
 			}

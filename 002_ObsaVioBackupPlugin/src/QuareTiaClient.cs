@@ -14,8 +14,8 @@ namespace ObsaVio.BackupPlugin
 		internal static QuareTiaClient GetInstance()
 		{
 			var ident = WindowsIdentity.GetCurrent();
-			string GUID = Regex.Replace(ident.User.ToString(), @"\W|_", "");
-			Uri endpoint = new Uri(string.Format("net.pipe://localhost/www.norvenor.backup/{0}/backupservice/", GUID));
+			string sidPostfix = Regex.Replace(ident.User.ToString(), @"\W|_", "");
+			Uri endpoint = new Uri(string.Format("net.pipe://localhost/www.norvenor.backup/{0}/backupservice/", sidPostfix));
 			return new QuareTiaClient(endpoint);
 		}
 

@@ -120,8 +120,7 @@ namespace ObsaVio.BackupPlugin.Models
             // a null CommandParameter stops Backup Now from targeting the removed plan.
             foreach (var planID in CachedPlanIDs.Except(PlanIDs))
             {
-                var remove = planID;
-                var menu = PlanMenus.OfType<IMenuOption>().FirstOrDefault(y => Equals(remove, y.Tag));
+                var menu = PlanMenus.OfType<IMenuOption>().FirstOrDefault(y => Equals(planID, y.Tag));
                 if (null != menu)
                 {
                     menu.Tag = null;
@@ -165,28 +164,28 @@ namespace ObsaVio.BackupPlugin.Models
             {
                 bool IsJobSchedulePaused = BackupServerService.IsJobSchedulePaused();
                 foreach (string planID in PlanIDs) {
-                    string backupStatus = string.Empty;
-                    string backupState = string.Empty;
+                    string deviceName = string.Empty;
+                    string deviceName2 = string.Empty;
                     string volumeDriveLetter = string.Empty;
-                    DateTime? dateTime_LastBackup = null;
-                    bool isUpdated;
+                    DateTime? lastBackup = null;
+                    bool isInProgress;
 
-                    BackupServerService.GetBackupInfoByPlanID(planID, out backupStatus, out backupState, out dateTime_LastBackup,
-                        out isUpdated);
+                    BackupServerService.GetBackupInfoByPlanID(planID, out deviceName, out deviceName2, out lastBackup,
+                        out isInProgress);
                     BackupServerService.GetVolumeDriveLetterByPlanID(planID, out volumeDriveLetter);
 
                     bool InProgress = BackupServerService.IsInProgress(planID);
                     IMenuOption menu = PlanMenus.OfType<IMenuOption>().FirstOrDefault(x => Equals(planID, x.Tag));
                     if (null != menu) {
-                        menu.Text = string.Format("{0} {1} {2}", LookupString(backupStatus), LookupString(backupState), volumeDriveLetter);
+                        menu.Text = string.Format("{0} {1} {2}", LookupString(deviceName), LookupString(deviceName2), volumeDriveLetter);
                         IMenuOption submenu = menu.Children.OfType<IMenuOption>().FirstOrDefault(x => Equals("LAST_BACKUP_lbl", x.Tag));
                         if (null != submenu)
                         {
                             // The last-backup line is hidden during a backup and when no backup
                             // has ever completed.
-                            submenu.IsVisible = dateTime_LastBackup.HasValue && !InProgress;
-                            if (dateTime_LastBackup.HasValue) {
-                                submenu.Text = dateTime_LastBackup.Value.ToString();
+                            submenu.IsVisible = lastBackup.HasValue && !InProgress;
+                            if (lastBackup.HasValue) {
+                                submenu.Text = lastBackup.Value.ToString();
                             }
                         }
                         long progress_completed;
@@ -253,16 +252,16 @@ namespace ObsaVio.BackupPlugin.Models
                 // Build a per-user mutex name from the current user's SID; stripping non-word
                 // characters and underscores keeps only letters and digits, so one tray process
                 // per user owns the refresh at a time.
-                string appUserGUID = Regex.Replace(String.Format(@"ZaldeLixMenuUpdate-{0}", id.User),                               @"\W|_", @"");
+                string mutexName = Regex.Replace(String.Format(@"ZaldeLixMenuUpdate-{0}", id.User),                               @"\W|_", @"");
                 id.Dispose();
             
-                bool create_new_mutex = false;
-                // Requesting initial ownership means create_new_mutex is true only when this call
+                bool createdNew = false;
+                // Requesting initial ownership means createdNew is true only when this call
                 // created the mutex; if another instance already holds it, this refresh is skipped
                 // rather than queued.
-                using (Mutex eventMutex = new Mutex(true, appUserGUID, out create_new_mutex))
+                using (Mutex eventMutex = new Mutex(true, mutexName, out createdNew))
                 {
-                    if (create_new_mutex)
+                    if (createdNew)
                     {
                         try
                         {
@@ -274,14 +273,14 @@ namespace ObsaVio.BackupPlugin.Models
                             ConfigureBackUpMenu.IsVisible = (0 == planIDs.Count);
                             PauseMenu.IsVisible = !IsJobSchedulePaused && 0 < planIDs.Count;
                             ResumeMenu.IsVisible = IsJobSchedulePaused;
-                            var _SoftwareIsUpdated = (bool)SoftwareUpdateMenu.IsVisible;
+                            var wasUpdateVisible = SoftwareUpdateMenu.IsVisible;
                             // The update item changes only when its visibility differs from
                             // IsUpdateAvailable, and the service is told only when the item goes
                             // from hidden to shown, not on every poll.
-                            if (_SoftwareIsUpdated != SoftwareUpdate.IsUpdateAvailable)
+                            if (wasUpdateVisible != SoftwareUpdate.IsUpdateAvailable)
                             {
                                 SoftwareUpdateMenu.IsVisible = SoftwareUpdate.IsUpdateAvailable;
-                                if (!_SoftwareIsUpdated)
+                                if (!wasUpdateVisible)
                                 {
                                     //notify the service
                                     BackupServerService.SoftwareUpdateAvailable();
@@ -387,7 +386,7 @@ namespace ObsaVio.BackupPlugin.Models
                         if (BackupServerService.IsAnyBackupInProgress())
                         {
                             // confirm pause back up
-                            if (true == (MessageBoxResult.Yes == MessageBox.Show(text, caption, MessageBoxButton.YesNo)))
+                            if (MessageBoxResult.Yes == MessageBox.Show(text, caption, MessageBoxButton.YesNo))
                             {
                                 PauseSchedules();
                             }

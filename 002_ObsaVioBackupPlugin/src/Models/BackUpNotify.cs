@@ -41,7 +41,7 @@ namespace ObsaVio.BackupPlugin.Models
 			{
 				try
 				{
-					using (var service = ObsaVio.BackupPlugin.QuareTiaClient.GetInstance())
+					using (var service = QuareTiaClient.GetInstance())
 					{
 						NotificationType type;
 						string title;
