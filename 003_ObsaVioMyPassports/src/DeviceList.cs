@@ -27,8 +27,7 @@ namespace ObsaVio.MyPassports
             // front parameter and is returned as DeviceImageFrontFacing. With three arguments the
             // first constructor is chosen, so DeviceImage and DeviceNameLine2 are both null for
             // this drive.
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -39,8 +38,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
     [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory))]
@@ -50,8 +48,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -66,8 +63,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
     [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory))]
@@ -77,8 +73,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -89,8 +84,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
     [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory))]
@@ -100,8 +94,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -112,8 +105,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -129,8 +121,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -141,8 +132,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -153,8 +143,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -165,8 +154,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -182,8 +170,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("MP_MAC_30_144x144.png"));
         }
     }
 
@@ -194,8 +181,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -206,8 +192,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -218,8 +203,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -230,8 +214,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -242,8 +225,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -254,8 +236,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -266,8 +247,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -278,8 +258,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -290,8 +269,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -302,8 +280,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -314,8 +291,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -326,8 +302,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -338,8 +313,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -354,8 +328,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -366,8 +339,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -378,8 +350,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -390,8 +361,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -402,8 +372,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -414,8 +383,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -426,8 +394,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_AIR", UriExtension.ImageResource("MP_Air_144x144.png"));
         }
     }
 
@@ -445,8 +412,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -457,8 +423,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -469,8 +434,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -481,8 +445,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -493,8 +456,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -505,8 +467,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -517,8 +478,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -529,8 +489,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -541,8 +500,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -553,8 +511,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -565,8 +522,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -577,26 +533,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
-        }
-    }
-
-    /// <summary>
-    /// The class name differs from PID_260C only in letter case. C# treats the two as separate
-    /// types, so both compile and both are exported. Their VID, PID, name key and picture are
-    /// identical, so MEF holds two exports with the same metadata for this drive. Any change to the
-    /// 260C mapping has to be made in both classes.
-    /// </summary>
-    [Export("DeviceViewModelFactory", typeof(IDeviceViewModelFactory))]
-    [ExportMetadata("VID", "1058")]
-    [ExportMetadata("PID", "260C")]
-    public class PID_260c : IDeviceViewModelFactory
-    {
-        public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
-        {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ULTRA_MAC_PHANTOM", UriExtension.ImageResource("MP_Phantom_144x144.png"));
         }
     }
 
@@ -611,8 +548,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_GO", UriExtension.ImageResource("MP_Go_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_GO", UriExtension.ImageResource("MP_Go_144x144.png"));
         }
     }
 
@@ -623,8 +559,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_GO", UriExtension.ImageResource("MP_Go_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_GO", UriExtension.ImageResource("MP_Go_144x144.png"));
         }
     }
 
@@ -639,8 +574,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 
@@ -655,8 +589,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
         }
     }
 
@@ -667,8 +600,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
         }
     }
 
@@ -679,8 +611,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
         }
     }
 
@@ -691,8 +622,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT_ESSENTIAL_SE", UriExtension.ImageResource("MP_SE_144x144.png"));
         }
     }
 
@@ -706,8 +636,7 @@ namespace ObsaVio.MyPassports
     {
         public IDeviceViewModel CreateDeviceViewModel(IDeviceModel model)
         {
-            ViewModel viewModel = new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
-            return viewModel;
+            return new ViewModel(model, "GENERIC_DEVICE_MYPASSPORT", UriExtension.ImageResource("My_Passport_144x144.png"));
         }
     }
 }
