@@ -42,7 +42,7 @@ namespace WDAppManager
                         }
                     }
 
-                    String appName = (string)settings[(string)k];
+                    String appName = settings[(string)k];
                     // Global state is overwritten per key, so after the loop it reflects the last
                     // file loaded.
                     WDLocale.LocaleMgr.AppName = appName;

@@ -40,7 +40,7 @@ namespace WDAppManager
 
                 // The expander style is used only when it is set, so a missing resource falls back
                 // to the status style.
-                if ((this.ShowChildrenInExpadedView(pBag, "ShowChildrenInExpandedView", bool.TrueString) == true) &&
+                if (this.ShowChildrenInExpandedView(pBag, "ShowChildrenInExpandedView", bool.TrueString) &&
                     (this.MenuExpanderChildrenItemStyle != null))
                 {
                     return MenuExpanderChildrenItemStyle;
@@ -58,7 +58,7 @@ namespace WDAppManager
         /// True only when the bag holds the key with exactly the expected value; a null bag,
         /// missing key or other value gives false. The comparison is case-sensitive.
         /// </summary>
-        public bool ShowChildrenInExpadedView(IPropertyBag properties, string propertyKeyName, string expectedValue)
+        public bool ShowChildrenInExpandedView(IPropertyBag properties, string propertyKeyName, string expectedValue)
         {
             string value = null;
 

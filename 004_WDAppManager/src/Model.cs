@@ -197,8 +197,7 @@ namespace WDAppManager
         {
             get
             {
-                var ret = BusyMap.Any(x => x.Value > 0);
-                return ret;
+                return BusyMap.Any(x => x.Value > 0);
             }
         }
         /// <summary>

@@ -71,7 +71,7 @@ namespace WDAppManager
         /// <summary>
         /// Starts with an empty handler so raising it needs no null check.
         /// </summary>
-        event EventHandler<NotificationBalloonTipEventViewModelArgs> _notificationBalloonTipEvent = (param0, param1) => { };
+        event EventHandler<NotificationBalloonTipEventViewModelArgs> _notificationBalloonTipEvent = (sender, e) => { };
 
         public event EventHandler<NotificationBalloonTipEventViewModelArgs> NotificationBalloonTipEvent
         {
@@ -241,7 +241,7 @@ namespace WDAppManager
 
         private Task StartDispatchingTooltipBalloons()
         {
-            Task newTask = Task.Factory.StartNew(() =>
+            return Task.Factory.StartNew(() =>
                 {
                     NotificationBalloonTipEventViewModelArgs eventArgs = null;
                     // Take blocks until a tip is queued, and the sleep keeps tips from
@@ -254,7 +254,6 @@ namespace WDAppManager
                     }
 
                 });
-            return newTask;
         }
 
         private void Notification(IWDNotification notification)
