@@ -97,7 +97,7 @@ namespace ObsaVio.BackupSettings
             }));
         }
 
-        protected void BringToFrontrestoreTabCallback(object state, bool timeOut)
+        protected void BringToFrontRestoreTabCallback(object state, bool timeOut)
         {
             BringToFrontCallback(state, timeOut);
             Dispatcher.Invoke((Action)(() =>
@@ -139,7 +139,7 @@ namespace ObsaVio.BackupSettings
 
                 restoreTabRegisteredWaitHandle =
                         ThreadPool.RegisterWaitForSingleObject(bringtofrontRestoreTab,
-                            BringToFrontrestoreTabCallback,
+                            BringToFrontRestoreTabCallback,
                             MainWindow,
                             Timeout.Infinite, // we want the same background thread to wait for this even handle everytime, so we don't unregister the event
                             false);
@@ -291,7 +291,7 @@ namespace ObsaVio.BackupSettings
                         e.Args.Contains("-preferences", StringComparer.InvariantCultureIgnoreCase) ||
                         e.Args.Contains("-restore", StringComparer.InvariantCultureIgnoreCase))
                     {
-                        string showPreferencesEvent = Regex.Replace(string.Format("wdbackup-preferences-{0}", id.User.ToString()), @"\W|_", "");
+                        string preferencesMutexName = Regex.Replace(string.Format("wdbackup-preferences-{0}", id.User.ToString()), @"\W|_", "");
                         string bringtofrontBackupTabEvent = Regex.Replace(string.Format("wdbackup-preferences-bringtofront-{0}", id.User.ToString()), @"\W|_", "");
                         string bringtofrontRestoreTabEvent = Regex.Replace(string.Format("wdbackup-preferences-restore-{0}", id.User.ToString()), @"\W|_", "");
                         bool isNewInstance = false;
@@ -299,16 +299,16 @@ namespace ObsaVio.BackupSettings
                         // user. It stays owned until the window closes, because ShowPreferences
                         // blocks inside the using block. A later launch only signals the matching
                         // auto-reset event and exits.
-                        using (Mutex mutex = new Mutex(true, showPreferencesEvent, out isNewInstance))
+                        using (Mutex mutex = new Mutex(true, preferencesMutexName, out isNewInstance))
                         {
-                            EventWaitHandle bringtofrontBacupTab = new EventWaitHandle(false, EventResetMode.AutoReset, bringtofrontBackupTabEvent);
+                            EventWaitHandle bringtofrontBackupTab = new EventWaitHandle(false, EventResetMode.AutoReset, bringtofrontBackupTabEvent);
                             EventWaitHandle bringtofrontRestoreTab = new EventWaitHandle(false, EventResetMode.AutoReset, bringtofrontRestoreTabEvent);
 
                             if (isNewInstance)
                             {
                                 // Tab index 1 is restore and 0 is backup, matching the OptionIndex
                                 // values the bring-to-front callbacks set.
-                                ShowPreferences(bringtofrontBacupTab, bringtofrontRestoreTab, e.Args.Contains("-restore", StringComparer.InvariantCultureIgnoreCase) ? 1 : 0);
+                                ShowPreferences(bringtofrontBackupTab, bringtofrontRestoreTab, e.Args.Contains("-restore", StringComparer.InvariantCultureIgnoreCase) ? 1 : 0);
                             }
                             else
                             {
@@ -318,19 +318,19 @@ namespace ObsaVio.BackupSettings
                                 }
                                 else
                                 {
-                                    bringtofrontBacupTab.Set();
+                                    bringtofrontBackupTab.Set();
                                 }
                             }
                         }
                     }
                     else if (e.Args.Contains("-configure", StringComparer.InvariantCultureIgnoreCase))
                     {
-                        string showDeviceConfigEvent = Regex.Replace(string.Format("wdbackup-configure-{0}", id.User.ToString()), @"\W|_", "");
-                        string bingtofrontDeviceConfigEvent = Regex.Replace(string.Format("wdbackup-configure-bringtofront-{0}", id.User.ToString()), @"\W|_", "");
+                        string deviceConfigMutexName = Regex.Replace(string.Format("wdbackup-configure-{0}", id.User.ToString()), @"\W|_", "");
+                        string bringtofrontDeviceConfigEvent = Regex.Replace(string.Format("wdbackup-configure-bringtofront-{0}", id.User.ToString()), @"\W|_", "");
                         bool isShowDeviceConfig = false;
-                        using (Mutex mutex = new Mutex(true, showDeviceConfigEvent, out isShowDeviceConfig))
+                        using (Mutex mutex = new Mutex(true, deviceConfigMutexName, out isShowDeviceConfig))
                         {
-                            EventWaitHandle bringtofront = new EventWaitHandle(false, EventResetMode.AutoReset, bingtofrontDeviceConfigEvent);
+                            EventWaitHandle bringtofront = new EventWaitHandle(false, EventResetMode.AutoReset, bringtofrontDeviceConfigEvent);
                             if (isShowDeviceConfig)
                             {
                                 ShowDeviceConfiguration(bringtofront);
