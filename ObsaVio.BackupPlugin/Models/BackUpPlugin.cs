@@ -109,7 +109,7 @@ namespace ObsaVio.BackupPlugin.Models
                 // Give a moment before we try again to prevent a tight restart loop
                 Thread.Sleep(200);
             }
-            while (this.ServicesStop.WaitOne(0) == false);
+            while (!this.ServicesStop.WaitOne(0));
 
             // Clearing Starting only once the loop ends lets a later Start create a new host.
             this.ServicesStarting.Reset();
@@ -126,7 +126,7 @@ namespace ObsaVio.BackupPlugin.Models
                 // If the service has been started then bugout
                 // otherwise we were in the process of stopping when we got the start command
                 // fall through and attempt to start it again
-                if (this.ServicesStarting.WaitOne(0) == false)
+                if (!this.ServicesStarting.WaitOne(0))
                 {
                     // Clear it
                     this.ServicesStopped.Reset();

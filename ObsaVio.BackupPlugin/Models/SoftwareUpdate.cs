@@ -65,7 +65,7 @@ namespace ObsaVio.BackupPlugin.Models
         public SoftwareUpdate()
         {
             SoftwareID = DllAppSettings.GetAppSetting("UpdateSWID");
-            if (Environment.Is64BitOperatingSystem == true)
+            if (Environment.Is64BitOperatingSystem)
             {
                 SoftwareID = DllAppSettings.GetAppSetting("UpdateSWID");
             }
