@@ -16,13 +16,13 @@ namespace WDAppManager
         /// </summary>
         public LocaleFacade(NameValueCollection settings)
         {
-            foreach (var k in settings.Keys)
+            foreach (string k in settings.Keys)
             {
                 try
                 {
                     // Lookup order: the common locale folder first, then "Locale" next to the
                     // executable, then "Plugins\Locale".
-                    string fileName = Path.Combine(WDLocale.LocaleMgr.CommonLocaleFolder, (string)k);
+                    string fileName = Path.Combine(WDLocale.LocaleMgr.CommonLocaleFolder, k);
                     if (!File.Exists(fileName))
                     {
                         string dllDir = WDLocale.LocaleMgr.GetExecutableDirectory();
@@ -33,16 +33,16 @@ namespace WDAppManager
                             dllDir = dllDir.Substring(6);
                         }
 
-                        fileName = Path.Combine(dllDir, "Locale", Path.GetFileName((string)k));
+                        fileName = Path.Combine(dllDir, "Locale", Path.GetFileName(k));
                         if (!File.Exists(fileName))
                         {
                             // Used even if this file is also missing; the loader then fails and
                             // the error is logged below.
-                            fileName = Path.Combine(dllDir, "Plugins\\Locale", Path.GetFileName((string)k));
+                            fileName = Path.Combine(dllDir, "Plugins\\Locale", Path.GetFileName(k));
                         }
                     }
 
-                    String appName = settings[(string)k];
+                    String appName = settings[k];
                     // Global state is overwritten per key, so after the loop it reflects the last
                     // file loaded.
                     WDLocale.LocaleMgr.AppName = appName;
