@@ -401,7 +401,7 @@ namespace ObsaVio.BackupSettings
                                     viewModel.DialogResultFalseAction = () => { MainWindow.DialogResult = false; };
                                     viewModel.DialogResultNullAction = () => { MainWindow.Close(); };
                                     dialogResult = MainWindow.ShowDialog();
-                                    if(dialogResult.HasValue && dialogResult.Value == true)
+                                    if(dialogResult.HasValue && dialogResult.Value)
                                     {
                                         if(viewModel.SelectedBackup != null)
                                         {
@@ -416,7 +416,7 @@ namespace ObsaVio.BackupSettings
                                     }
                                 }
 
-                                if (dialogResult.HasValue && dialogResult.Value == true)
+                                if (dialogResult.HasValue && dialogResult.Value)
                                 {
                                     // A closed window cannot be shown again, so a fresh MainWindow
                                     // hosts the restore view.
