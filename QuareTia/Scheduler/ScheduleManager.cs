@@ -166,11 +166,11 @@ namespace QuareTia.Scheduler
             if (hour > dailyTrigger.Hour ||
                ((hour == dailyTrigger.Hour) && (minute > dailyTrigger.Minute)))
             {
-                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, (int)dailyTrigger.Hour, (int)dailyTrigger.Minute, 0).AddDays(1);
+                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, dailyTrigger.Hour, dailyTrigger.Minute, 0).AddDays(1);
             }
             else
             {
-                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, (int)dailyTrigger.Hour, (int)dailyTrigger.Minute, 0);
+                job.NextRunTime = new DateTime(now.Year, now.Month, now.Day, dailyTrigger.Hour, dailyTrigger.Minute, 0);
             }
         }
 
